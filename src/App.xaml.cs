@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace CoolStatGen
+{
+    public partial class App : Application
+    {
+    }
+}
