@@ -22,6 +22,7 @@ namespace CoolStatGen
         {
             CurrentDate = DateTime.Today;
             DisplayStatusMessage("Ready");
+            LoadHomePage();
         }
 
         private void uxSubMenu_Click(object sender, RoutedEventArgs e)

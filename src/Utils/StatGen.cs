@@ -12,6 +12,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.IO;
 using CoolStatGen.Models;
+using HeyRed.MarkdownSharp;
 
 namespace CoolStatGen.Utils
 {
@@ -59,7 +60,7 @@ namespace CoolStatGen.Utils
                 // The home page is built from the first menu's first category's first page, so
                 // each link in that chain must exist; each failed check returns the step text plus
                 // a reason.
-                if (website.Menus.Count == 0)
+                if (website.Menus == null || website.Menus.Count == 0)
                 {
                     ret += " : No menus available!";
                     return ret;
@@ -220,12 +221,12 @@ namespace CoolStatGen.Utils
 
             // Left Nav Bar
             string leftNav = string.Empty;
-            // Each category becomes a bold heading over a list of its pages; menu.Categories and
-            // every Pages list must be non-null here.
+            // Each category becomes a bold heading over a list of its pages; a category with no
+            // pages yet gets an empty list.
             foreach (var category in menu.Categories)
             {
                 leftNav = leftNav + "<b>" + category.Name + "</b>" + "<ul>";
-                foreach (var f in category.Pages)
+                foreach (var f in category.Pages ?? Enumerable.Empty<Page>())
                 {
                     string link = "";
                     // The home page sits in the output root, so its links need the menu folder;
@@ -255,14 +256,14 @@ namespace CoolStatGen.Utils
             string topMenus = string.Empty;
             string topMenu = string.Empty;
 
-            // Each menu links to its first category's first page; menus whose first category has
-            // no pages get no entry.
+            // Each menu links to its first category's first page; menus with no category, or whose
+            // first category has no pages, get no entry.
             foreach (var menu1 in website.Menus)
             {
                 // some of the menus may not have any pages yet, need to ignore menu's with no pages
 
                 string menu1FileName = "";
-                if (menu1.Categories.First().Pages == null)
+                if (menu1.Categories?.FirstOrDefault()?.Pages == null)
                 {
                     continue;
                 }
@@ -405,10 +406,10 @@ namespace CoolStatGen.Utils
             {
                 ret += $@"<li>{menu.Name}";
                 ret += "<ol>";
-                foreach (Category category in menu.Categories)
+                foreach (Category category in menu.Categories ?? Enumerable.Empty<Category>())
                 {
                     ret += $@"<li>{category.Name}<ol>";
-                    foreach (Page f in category.Pages)
+                    foreach (Page f in category.Pages ?? Enumerable.Empty<Page>())
                     {
                         string link = menu.Name.ToLower() + "\\" + f.Name.ToLower() + ".html";
                         ret += $@"<li><a href=""{link}"">{f.Title}</a></li>";

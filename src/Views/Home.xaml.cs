@@ -409,6 +409,9 @@ namespace CoolStatGen.Views
                 Name = catName
             };
             Menu m = (Menu)uxMenuList.SelectedItem;
+            if (m.Categories == null)
+                m.Categories = new();
+
             currentWebsite.Menus.Where(a => a.Name == m.Name).FirstOrDefault().Categories.Add(c);
             RefreshCategory();
             Common.SaveWebsiteSettigs(currentWebsite);           

@@ -18,7 +18,7 @@ namespace CoolStatGen.Views
     /// <summary>
     /// Interaction logic for Sites.xaml
     /// </summary>
-    public partial class Sites : Page
+    public partial class Sites : System.Windows.Controls.Page
     {
         /// <summary>
         /// The site shown in the form. It is null until a selection is made and again after a
@@ -103,6 +103,7 @@ namespace CoolStatGen.Views
                 Models.Website website = new Models.Website();
                 website.Path = websitePath;
                 website.Name = this.uxWebsiteName.Text.Trim();
+                website.IndexSiteMap = this.uxIndexSiteMap.IsChecked.Value;
                 // Each empty field falls back to a default text. The test runs on the untrimmed
                 // text, so a field holding only spaces is stored as an empty string, not the
                 // default.
@@ -212,7 +213,7 @@ namespace CoolStatGen.Views
                 }
                 else
                 {
-                    this.uxWebsiteList.SelectedItem = currentWebsite;
+                    this.uxWebsiteList.SelectedValue = currentWebsite.Name;
                 }
             }
             Utils.Common.DisplayStatusMessage("Total Websites: " + counter.ToString());
