@@ -34,7 +34,7 @@ namespace CoolStatGen
             }
             catch (Exception ex)
             {
-                DisplayStatusMessage(ex.Message);
+                DisplayStatusMessage(ex.Message, true);
             }
 
         }

@@ -283,11 +283,13 @@ namespace CoolStatGen.Utils
                 }
                 topMenu = topMenuTemplate.Replace("@FileName", menu1FileName);
                 topMenu = topMenu.Replace("@MenuName", menu1.Name);
-                // Only the current menu's entry has @ActiveTag replaced with active.
+                // Only the current menu's entry has @ActiveTag replaced with active; the others
+                // have it removed.
                 if (menu1 == menu)
                 {
                     topMenu = topMenu.Replace("@ActiveTag", "active");
                 }
+                topMenu = topMenu.Replace("@ActiveTag", "");
                 topMenus += topMenu;
             }
 
@@ -362,13 +364,14 @@ namespace CoolStatGen.Utils
             // Support I - Embed an image
             Regex ImageRegEx = new Regex(@"\[I:([^\]]*)\]");
             // [I:path] markers are expanded after the class rewrite, so these images get no card
-            // class; [I:assets/a.png] becomes an img tag with src ../assets/a.png.
+            // class; [I:assets/a.png] becomes an img tag with src ../assets/a.png, or assets/a.png
+            // on the index in the output root.
             MatchCollection ImageMatches = ImageRegEx.Matches(html);
             foreach (Match m in ImageMatches)
             {
                 string x = m.Value.Replace("[I:", "");
                 x = x.Replace("]", "");
-                x = "<img src=\"../" + x + "\"/>";
+                x = "<img src=\"" + (firstPage ? "" : "../") + x + "\"/>";
                 html = html.Replace(m.Value.ToString(), x);
             }
 

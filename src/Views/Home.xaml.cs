@@ -64,6 +64,8 @@ namespace CoolStatGen.Views
             try
             {
                 LoadWebsiteAndTemplate();
+                // The selection check has already shown its prompt; nothing is published then.
+                if (uxWebsiteList.SelectedItem == null || uxTemplateList.SelectedItem == null) return;
                 string ret = StatGen.Publish(currentWebsite, currentTemplate);
                 if (string.IsNullOrEmpty(ret))
                 {
@@ -74,7 +76,7 @@ namespace CoolStatGen.Views
                     }
                     string htmlFile = outputFolder + "\\index.html";
 
-                    Process p = new Process();
+                    using Process p = new Process();
                     p.StartInfo = new ProcessStartInfo(htmlFile)
                     {
                         UseShellExecute = true
@@ -98,6 +100,11 @@ namespace CoolStatGen.Views
             if (uxMenuList.SelectedItem == null) return;
 
             currentMenu = (Menu)uxMenuList.SelectedItem;
+            // The previous menu's category and page stop being current, so nothing is saved
+            // under them when this menu has no categories or pages.
+            currentCategory = null;
+            currentPage = null;
+            uxPageList.ItemsSource = null;
             RefreshCategory();
 
             if (uxCategoryList.Items.Count > 0)
@@ -112,6 +119,8 @@ namespace CoolStatGen.Views
                 }
             }
             uxCategoryAdd.IsEnabled = true;
+            uxPageAdd.IsEnabled &= currentCategory != null;
+            uxPageSave.IsEnabled &= currentPage != null;
             Common.DisplayStatusMessage("Current Menu: " + currentMenu.Name, false);
         }
 

@@ -83,6 +83,13 @@ namespace CoolStatGen.Views
 
         private void UxSave_Click(object sender, RoutedEventArgs e)
         {
+            // A new site needs a name of its own: a blank one would make the Sites folder itself
+            // the site, and a taken one would overwrite that site's settings.
+            if (pageSetup.AddFlag && (string.IsNullOrWhiteSpace(this.uxWebsiteName.Text) || Directory.Exists(Path.Combine("Sites", this.uxWebsiteName.Text.Trim()))))
+            {
+                Utils.Common.DisplayStatusMessage("Please enter a new Website name!", true);
+                return;
+            }
             pageSetup.EnableControls(false);
             pageSetup.EnableButtons(Utils.PageMode.Save);
             if (pageSetup.AddFlag)
@@ -173,10 +180,9 @@ namespace CoolStatGen.Views
                 // Removes the site's folder recursively, including SiteSettings.xml and everything
                 // else stored under it.
                 Directory.Delete(currentWebsite.Path, true);
-                LoadData();
-                // Once this is null, a later LoadData falls back to selecting the first remaining
-                // site.
+                // Once this is null, LoadData falls back to selecting the first remaining site.
                 this.currentWebsite = null;
+                LoadData();
             }
         }
 

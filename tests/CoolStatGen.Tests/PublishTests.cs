@@ -158,6 +158,9 @@ namespace CoolStatGen.Tests
             Assert.Contains("<img src=\"../assets/flags/x.png\"", html);
             Assert.Contains("<img class=\"card-img-top\" src=\"p.png\"", html);
             Assert.False(File.Exists(Path.Combine(output, "-draft.html")));
+
+            StatGen.ProcessFile(site, true, docs, docs.Categories[0].Pages[0], source, site.OutputFolder, "intro.md", "@Body", "");
+            Assert.Contains("<img src=\"assets/a.png\"/>", File.ReadAllText(Path.Combine(site.OutputFolder, "index.html")));
         }
     }
 }
