@@ -1,7 +1,7 @@
 /*
  * Shared helpers that map folders under Sites and Templates, relative to the working directory, to
  * Website and Template objects. GetWebsites reads each site's SiteSettings.xml. When that file is
- * missing, it creates and saves default settings through GetWebsiteNew and SaveWebsiteSettigs, so
+ * missing, it creates and saves default settings through GetWebsiteNew and SaveWebsiteSettings, so
  * listing sites can write files. The class also forwards status text to the main window and strips
  * the welcome block from template text.
  */
@@ -42,7 +42,7 @@ namespace CoolStatGen.Utils
                     // A folder without a settings file gets default settings written at once, so
                     // later reads find the file.
                     website = GetWebsiteNew(folder);
-                    SaveWebsiteSettigs(website);
+                    SaveWebsiteSettings(website);
                 }
                 websiteList.Add(website);
             }
@@ -96,7 +96,7 @@ namespace CoolStatGen.Utils
         /// Save the given website details.
         /// </summary>
         /// <param name="webSite"></param>
-        public static void SaveWebsiteSettigs(Models.Website webSite)
+        public static void SaveWebsiteSettings(Models.Website webSite)
         {
             // Stamps the local time as text in dd-MMM-yyyy hh:mm tt form, then overwrites
             // SiteSettings.xml in the site's folder, which must already exist.

@@ -258,34 +258,34 @@ namespace CoolStatGen.Utils
 
             // Each menu links to its first category's first page; menus with no category, or whose
             // first category has no pages, get no entry.
-            foreach (var menu1 in website.Menus)
+            foreach (var siteMenu in website.Menus)
             {
                 // some of the menus may not have any pages yet, need to ignore menu's with no pages
 
-                string menu1FileName = "";
-                if (menu1.Categories?.FirstOrDefault()?.Pages == null)
+                string siteMenuFileName = "";
+                if (siteMenu.Categories?.FirstOrDefault()?.Pages == null)
                 {
                     continue;
                 }
-                if (menu1.Categories.First().Pages.Count == 0)
+                if (siteMenu.Categories.First().Pages.Count == 0)
                 {
                     continue;
                 }
                 if (firstPage)
                 {
-                    menu1FileName = menu1.Name.ToLower() + "\\" + menu1.Categories.First().Pages.First().Name.ToLower() + ".html";
+                    siteMenuFileName = siteMenu.Name.ToLower() + "\\" + siteMenu.Categories.First().Pages.First().Name.ToLower() + ".html";
                 }
                 else
                 {
                     // Non-first pages sit one folder below the root, so they go up a level before
                     // entering the target menu folder.
-                    menu1FileName = @"..\" + menu1.Name.ToLower() + "\\" + menu1.Categories.First().Pages.First().Name.ToLower() + ".html";
+                    siteMenuFileName = @"..\" + siteMenu.Name.ToLower() + "\\" + siteMenu.Categories.First().Pages.First().Name.ToLower() + ".html";
                 }
-                topMenu = topMenuTemplate.Replace("@FileName", menu1FileName);
-                topMenu = topMenu.Replace("@MenuName", menu1.Name);
+                topMenu = topMenuTemplate.Replace("@FileName", siteMenuFileName);
+                topMenu = topMenu.Replace("@MenuName", siteMenu.Name);
                 // Only the current menu's entry has @ActiveTag replaced with active; the others
                 // have it removed.
-                if (menu1 == menu)
+                if (siteMenu == menu)
                 {
                     topMenu = topMenu.Replace("@ActiveTag", "active");
                 }
@@ -352,7 +352,7 @@ namespace CoolStatGen.Utils
             MatchCollection EmbedMatches = EmbedRegEx.Matches(html);
             foreach (Match m in EmbedMatches)
             {
-                string csvFileName = GetCVSFileName(m.Value);
+                string csvFileName = GetCSVFileName(m.Value);
                 html = html.Replace(m.Value.ToString(), FileHelper.GetHtmlTableFromCSVFile(srcDir, csvFileName));
             }
 
@@ -385,7 +385,7 @@ namespace CoolStatGen.Utils
             File.WriteAllText(Path.Combine(dstDir, fileName.Replace(".md", ".html")), html);
         }
 
-        private static string GetCVSFileName(string fileNameBlock)
+        private static string GetCSVFileName(string fileNameBlock)
         {
             // Strips the marker syntax, so [E:data.csv] yields data.csv.
             return fileNameBlock.Replace("[E:", "").Replace("]", "");
@@ -427,7 +427,7 @@ namespace CoolStatGen.Utils
             return ret;
         }
 
-        private static string GetFeatureCardss(List<Menu> menus)
+        private static string GetFeatureCards(List<Menu> menus)
         {
             string ret ="";
 

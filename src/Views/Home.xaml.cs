@@ -29,7 +29,7 @@ namespace CoolStatGen.Views
         public Home()
         {
             InitializeComponent();
-            this.Loaded += new RoutedEventHandler(MainWindow_Loaded);
+            this.Loaded += new RoutedEventHandler(Home_Loaded);
             uxWebsiteLoad.Click += new RoutedEventHandler(uxWebsiteLoad_Click);
             uxWebsitePublish.Click += new RoutedEventHandler(UxWebsitePublish_Click);
             uxMenuList.SelectionChanged += new SelectionChangedEventHandler(UxMenuList_SelectionChanged);
@@ -49,7 +49,7 @@ namespace CoolStatGen.Views
             uxContentCancel.Click += new RoutedEventHandler(UxContentCancel_Click);
         }
 
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void Home_Loaded(object sender, RoutedEventArgs e)
         {
             LoadData();
         }
@@ -407,7 +407,7 @@ namespace CoolStatGen.Views
             currentWebsite.Menus.Add(m);
             currentMenu = m;
             RefreshMenu();
-            Common.SaveWebsiteSettigs(currentWebsite);
+            Common.SaveWebsiteSettings(currentWebsite);
         }
 
         private void SaveCategory()
@@ -423,7 +423,7 @@ namespace CoolStatGen.Views
 
             currentWebsite.Menus.Where(a => a.Name == m.Name).FirstOrDefault().Categories.Add(c);
             RefreshCategory();
-            Common.SaveWebsiteSettigs(currentWebsite);           
+            Common.SaveWebsiteSettings(currentWebsite);           
         }
 
         private void SavePage()
@@ -453,7 +453,7 @@ namespace CoolStatGen.Views
                 currentPage.Featured = featured;
             }
             RefreshPage();
-            Common.SaveWebsiteSettigs(currentWebsite);            
+            Common.SaveWebsiteSettings(currentWebsite);            
         }
 
         private void SavePageContent()

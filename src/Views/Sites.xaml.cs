@@ -141,10 +141,10 @@ namespace CoolStatGen.Views
                 currentWebsite.SideWideget2Caption = string.IsNullOrEmpty(this.uxSideWideget2Caption.Text) ? "Widget 2" : this.uxSideWideget2Caption.Text.Trim();
                 currentWebsite.SideWideget2Text = string.IsNullOrEmpty(this.uxSideWideget2Text.Text) ? "Widget 2 text goes here..." : this.uxSideWideget2Text.Text.Trim();
             }
-            // SaveWebsiteSettigs stamps LastUpdatedDate before writing SiteSettings.xml into the
+            // SaveWebsiteSettings stamps LastUpdatedDate before writing SiteSettings.xml into the
             // site's folder. LoadData then rebuilds the list from disk and resets the buttons to
             // load mode.
-            Utils.Common.SaveWebsiteSettigs(this.currentWebsite);
+            Utils.Common.SaveWebsiteSettings(this.currentWebsite);
             LoadData();
             // Cleared after the reload, so a later Save or Cancel is treated as an edit unless Add
             // is pressed again.
@@ -227,7 +227,7 @@ namespace CoolStatGen.Views
 
         /// <summary>
         /// Copies every field of currentWebsite into the form, so callers must make sure
-        /// currentWebsite is not null. LastUpdatedDate holds the text written by SaveWebsiteSettigs
+        /// currentWebsite is not null. LastUpdatedDate holds the text written by SaveWebsiteSettings
         /// and is shown as saved.
         /// </summary>
         private void LoadCurrentWebsite()

@@ -49,7 +49,7 @@ namespace CoolStatGen.Tests
             Page page = new Page { Name = "Intro", Title = "Introduction", Featured = true };
             site.Menus = new List<Menu> { new Menu { Name = "Docs", Categories = new List<Category> { new Category { Name = "Basics", Pages = new List<Page> { page } } } } };
 
-            Common.SaveWebsiteSettigs(site);
+            Common.SaveWebsiteSettings(site);
             Website read = Assert.Single(Common.GetWebsites());
 
             Assert.True(read.IndexSiteMap);
