@@ -150,10 +150,9 @@ namespace CoolStatGen.Utils
                 Page firstPage = website.Menus.First().Categories.First().Pages.First();
 
                 // Home Page contains a special file- /menu/first_page.md
-                var temp = firstPage.Name.ToLower() + ".md";
                 // Process the first page, it has to be placed in root 
                 ProcessFile(website, true, website.Menus.First(), firstPage,
-                            firstMenuDir, outputFolder, temp,
+                            firstMenuDir, outputFolder, firstPage.Name.ToLower() + ".md",
                             mainTemplate, topMenu);
 
                 // The home page has now been written as index.html in the output root; from here
@@ -199,8 +198,7 @@ namespace CoolStatGen.Utils
             }
             // Reaching here means every page was written; the empty string signals success to the
             // caller.
-            ret = "";
-            return ret;
+            return "";
         }
 
         /// <summary>
@@ -353,7 +351,7 @@ namespace CoolStatGen.Utils
             foreach (Match m in EmbedMatches)
             {
                 string csvFileName = GetCSVFileName(m.Value);
-                html = html.Replace(m.Value.ToString(), FileHelper.GetHtmlTableFromCSVFile(srcDir, csvFileName));
+                html = html.Replace(m.Value, FileHelper.GetHtmlTableFromCSVFile(srcDir, csvFileName));
             }
 
             // P - Correct and Wrong
@@ -372,7 +370,7 @@ namespace CoolStatGen.Utils
                 string x = m.Value.Replace("[I:", "");
                 x = x.Replace("]", "");
                 x = "<img src=\"" + (firstPage ? "" : "../") + x + "\"/>";
-                html = html.Replace(m.Value.ToString(), x);
+                html = html.Replace(m.Value, x);
             }
 
             // Page Text, which came from md file
