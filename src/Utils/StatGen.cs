@@ -40,21 +40,21 @@ namespace CoolStatGen.Utils
                     outputFolder = Path.Combine(website.Path, "Html");
                 }
 
-                // Step 1. Copy all files from template folder to output/docs folder
+                // Copy all files from template folder to output folder
                 FileHelper.CopyDir(template.Path, outputFolder);
 
-                // Step 2. specify output folder for all sites
+                // Specify output folder for all sites
                 string siteFolder = Path.Combine(website.Path, "Site");
 
-                // Step 3. Get top menu for all sites
+                // Get top menu for all sites
                 string topMenu = template.TopMenu;
 
 
-                // Step 4 - Create Index file
+                // Create Index file
                  ret = "Creating index file";
                 string mainTemplate = template.Text;
 
-                // Step 5 - Get Body of Home Page index.html
+                // Get Body of Home Page index.html
                 string mainBody = string.Empty;
 
                 // The home page is built from the first menu's first category's first page, so
@@ -174,7 +174,7 @@ namespace CoolStatGen.Utils
                     {
                         foreach (var file in category.Pages ?? Enumerable.Empty<Page>())
                         {
-                            // Step 9 - Loop for each url and create its folder and URL for it.
+                            // Loop for each url and create its folder and URL for it.
                             siteFolder = Path.Combine(website.Path, "Site") + "\\" + menu.Name.ToLower() + "\\";
                             // Source and target are the menu's subfolders under Site and under the
                             // output folder, which match the folder-relative links ProcessFile
@@ -343,7 +343,7 @@ namespace CoolStatGen.Utils
             // Not all images in every page need to have card leave them as normal
             html = html.Replace("<img class=\"card-img-top\" src=\"../assets/flags/", "<img src=\"../assets/flags/");
 
-            // Support E - Embed csv file as HTML Table
+            // Embed csv file as HTML Table
             Regex EmbedRegEx = new Regex(@"\[E:([^\]]*)\]");
             // [E:name] markers are matched after markdown conversion and replaced by an HTML table
             // built from that CSV file in srcDir; [E:scores.csv] reads scores.csv.
@@ -354,12 +354,12 @@ namespace CoolStatGen.Utils
                 html = html.Replace(m.Value, FileHelper.GetHtmlTableFromCSVFile(srcDir, csvFileName));
             }
 
-            // P - Correct and Wrong
+            // Correct and Wrong
             html = html.Replace("✔", "<span style=\"color: green\">✔</span>");
             // Check and cross marks are wrapped in green and red spans.
             html = html.Replace("✘", "<span style=\"color: red\">✘</span>");
 
-            // Support I - Embed an image
+            // Embed an image
             Regex ImageRegEx = new Regex(@"\[I:([^\]]*)\]");
             // [I:path] markers are expanded after the class rewrite, so these images get no card
             // class; [I:assets/a.png] becomes an img tag with src ../assets/a.png, or assets/a.png
